@@ -1,0 +1,33 @@
+using UnityEngine;
+
+
+public class BluePlayerIV_Script : MonoBehaviour {
+
+    public static string bluePlayerIV_ColName;
+
+
+
+    private void OnTriggerEnter2D(Collider2D col)
+    {
+
+        if (col.gameObject.tag == "blocks")
+        {
+            // Static, so other scripts read the last square landed on; triggers not tagged
+            // "blocks" leave it unchanged.
+            bluePlayerIV_ColName = col.gameObject.name;
+
+            if( col.gameObject.name == "Safe House")
+            {
+                SoundManagerScript.safeHouseAudioSource.Play();
+            }
+        }
+    }
+
+    // Use this for initialization
+    void Start () {
+        // Reads "none" until this piece first enters a square tagged "blocks".
+        bluePlayerIV_ColName = "none";
+    }
+	
+
+}
