@@ -41,7 +41,7 @@ public class ColliderObj : MonoBehaviour
 
         // The turn must equal "RED", "GREEN", "BLUE" or "YELLOW" exactly; any other value changes
         // nothing.
-        if (GameScript._instance.playerTurn == "RED")
+        if (Turn_Manager._instance.playerTurn == "RED")
         {
             // Each listed object needs an Image and a child "img" with a Canvas, or the lookup
             // throws.
@@ -65,7 +65,7 @@ public class ColliderObj : MonoBehaviour
             }
         }
 
-        else if (GameScript._instance.playerTurn == "GREEN")
+        else if (Turn_Manager._instance.playerTurn == "GREEN")
         {
             foreach (GameObject item in TmpObj)
             {
@@ -82,7 +82,7 @@ public class ColliderObj : MonoBehaviour
                 }
             }
         }
-        else if (GameScript._instance.playerTurn == "BLUE")
+        else if (Turn_Manager._instance.playerTurn == "BLUE")
         {
             foreach (GameObject item in TmpObj)
             {
@@ -99,7 +99,7 @@ public class ColliderObj : MonoBehaviour
                 }
             }
         }
-        else if (GameScript._instance.playerTurn == "YELLOW")
+        else if (Turn_Manager._instance.playerTurn == "YELLOW")
         {
             foreach (GameObject item in TmpObj)
             {

@@ -43,7 +43,7 @@ public class Dice_Script : MonoBehaviour
         }
         if (Input.GetKeyUp(KeyCode.R))
         {
-            StopDice();
+            tm.StopDice();
         }
 
 

@@ -367,6 +367,7 @@ public class Goti_Status : MonoBehaviour
         yield return new WaitForSeconds(d);
         gettingHit = false;
         transform.position = myStartPos;
+        myWorldPosition = 200;
         myState = typeOfState.close;
     }
 
@@ -449,6 +450,9 @@ public class Goti_Status : MonoBehaviour
         attacking = false;
         // The piece snaps to its destination, offset 0.12 in z.
         transform.position = new Vector3(finalPos.x, finalPos.y + hieght, finalPos.z - 0.12f);
+        ResetAllCameras();
+        GameObject pow = Instantiate(powObj, powPos, Quaternion.identity);
+        pow.GetComponent<Pow_Script>().targetCam = myTargetCam;
         myManger.tm.RepeatTurn();
     }
 

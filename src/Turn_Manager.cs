@@ -34,6 +34,7 @@ public class Turn_Manager : MonoBehaviour
     public GameObject[] redColor, greenColor;
 
     public bool isround=false;
+    public string playerTurn { get { return currentTurn.myName.ToUpper(); } }
     void Awake(){
         _instance=this;
      }
@@ -315,7 +316,8 @@ public class Turn_Manager : MonoBehaviour
 
     public void PauseGame()
     {
-
+        isPaused = !isPaused;
+        Time.timeScale = isPaused ? 0 : 1;
     }
     public void BTM()
     {

@@ -24,6 +24,9 @@ public class admobdemo : MonoBehaviour
     {
         ad = Admob.Instance ();
         ad.initAdmob("YOUR_AD_UNIT_ID_1", "YOUR_AD_UNIT_ID_2");
+        ad.interstitialEventHandler = onInterstitialEvent;
+        ad.bannerEventHandler = onBannerEvent;
+        ad.rewardedVideoEventHandler = onRewardedVideoEvent;
     }
 
     // Use this for initialization
