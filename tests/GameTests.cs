@@ -189,29 +189,27 @@ public class GameTests
     [Fact]
     public void TheTurnDisplay_FollowsTheTurn()
     {
+        void Shown(bool red)
+        {
+            Assert.Equal(red, tm.redFrame.activeSelf);
+            Assert.Equal(!red, tm.greenFrame.activeSelf);
+            Assert.All(tm.redColor, o => Assert.Equal(red, o.activeSelf));
+            Assert.All(tm.greenColor, o => Assert.Equal(!red, o.activeSelf));
+            Assert.Equal((red ? tm.redpos : tm.greenpos).position, scene.dice.transform.position);
+            Assert.Equal(red ? Color.red : Color.green, scene.dice.diceR.material.color);
+            Assert.Equal(red ? -1f : -0.12f, tm.Redimg[0].position.z);
+            Assert.Equal(red ? -0.12f : -1f, tm.greenimg[0].position.z);
+            Assert.Equal(red, scene.dice.diceArrow.activeSelf);
+            Assert.Equal(red, scene.dice.GetComponent<BoxCollider>().enabled);
+        }
+
         Start(2);
-        Assert.True(tm.redFrame.activeSelf);
-        Assert.False(tm.greenFrame.activeSelf);
-        Assert.All(tm.redColor, o => Assert.True(o.activeSelf));
-        Assert.All(tm.greenColor, o => Assert.False(o.activeSelf));
-        Assert.Equal(tm.redpos.position, scene.dice.transform.position);
-        Assert.Equal(Color.red, scene.dice.diceR.material.color);
-        Assert.Equal(-1f, tm.Redimg[0].position.z);
+        Shown(true);
         float y = scene.dice.diceArrow.transform.position.y;
         Engine.Run(0.05f);
         Assert.NotEqual(y, scene.dice.diceArrow.transform.position.y);
-
         Roll(1);
-        Assert.True(tm.greenFrame.activeSelf);
-        Assert.False(tm.redFrame.activeSelf);
-        Assert.All(tm.greenColor, o => Assert.True(o.activeSelf));
-        Assert.All(tm.redColor, o => Assert.False(o.activeSelf));
-        Assert.Equal(tm.greenpos.position, scene.dice.transform.position);
-        Assert.Equal(Color.green, scene.dice.diceR.material.color);
-        Assert.Equal(-1f, tm.greenimg[0].position.z);
-        Assert.Equal(-0.12f, tm.Redimg[0].position.z);
-        Assert.False(scene.dice.diceArrow.activeSelf);
-        Assert.False(scene.dice.GetComponent<BoxCollider>().enabled);
+        Shown(false);
     }
 
     [Fact]
