@@ -50,7 +50,9 @@ public static class Program
     {
         Turn_Manager tm = scene.tm;
         int n;
-        if (command == "roll" && tm.diceRollButt.activeSelf) tm.RollTheDice();
+        bool board = new[] { "roll", "die", "r", "1", "2", "3", "4" }.Contains(command);
+        if (board && !tm.ludoObj.activeSelf) Console.WriteLine("The board is hidden: use the buttons shown");
+        else if (command == "roll" && tm.diceRollButt.activeSelf) tm.RollTheDice();
         else if (command == "die") Engine.Click(scene.dice.transform.position);
         else if (command == "r")
         {
@@ -103,7 +105,7 @@ public static class Program
         Console.WriteLine("Turn: " + tm.currentTurn.myName + (tm.currentTurn.CPU ? " (CPU)" : " (human)") + ", die: " + tm.dc.dInp);
         foreach (Color_Manager_Script cms in new[] { scene.red, scene.green })
             Console.WriteLine(string.Join(", ", cms.meriGotiya.Select(p => p.name + ": " + Where(p.GetComponent<Goti_Status>()))));
-        if (tm.diceRollButt.activeSelf && !tm.currentTurn.CPU)
+        if (tm.diceRollButt.activeSelf && !tm.currentTurn.CPU && tm.ludoObj.activeSelf)
             Console.WriteLine("Roll button shown (roll, die or r)");
         if (tm.currentTurn.meriGotiya.Any(p => p.GetComponent<Goti_Status>().actionPhase))
             Console.WriteLine("Pick a piece: " + string.Join(" ", Enumerable.Range(1, 4).Where(i => tm.currentTurn.meriGotiya[i - 1].GetComponent<Goti_Status>().actionPhase)));

@@ -14,8 +14,6 @@ namespace UnityEngine
         internal bool destroyed;
         public virtual string name { get; set; }
 
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-
         public static void Destroy(Object obj, float t) { Engine.destroys.Add((obj, Time.time + t)); }
 
         // The copy is active, as an instance of a prefab is, whatever the original's state.
@@ -412,7 +410,7 @@ namespace UnityEngine
         {
             Time.deltaTime = Time.timeScale / 60f;
             Time.time += Time.deltaTime;
-            if (Input.clicked && Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out RaycastHit hit))
+            if (Input.clicked && Camera.main != null && Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out RaycastHit hit))
                 SendAll(hit.collider.gameObject, "OnMouseDown");
             foreach (MonoBehaviour b in Live<MonoBehaviour>())
             {
