@@ -53,10 +53,18 @@ public class GameTests
         }
     }
 
-    void MarkWon(Goti_Status gs)
+    // Red 1 to 3 stand won (set directly where they are not yet); Red 4 is played home.
+    void FinishRed()
     {
-        gs.myState = Goti_Status.typeOfState.won;
-        gs.transform.position = gs.myWinPos.position;
+        for (int i = 1; i <= 3; i++)
+        {
+            Red(i).myState = Goti_Status.typeOfState.won;
+            Red(i).transform.position = Red(i).myWinPos.position;
+        }
+        Play(Red(4), 6, 6, 6, 6, 6, 6, 6, 6, 6, 6, 2);
+        Assert.True(tm.gameCompletionObj.activeSelf);
+        Assert.Equal("Winner: Red", tm.tmwinner.text);
+        Assert.Equal("Loser: Green", tm.tmlosser.text);
     }
 
     [Fact]
@@ -160,12 +168,7 @@ public class GameTests
         Assert.Same(scene.red, tm.currentTurn);
         Assert.True(tm.diceRollButt.activeSelf);
 
-        MarkWon(Red(2));
-        MarkWon(Red(3));
-        Play(Red(4), 6, 6, 6, 6, 6, 6, 6, 6, 6, 6, 2);
-        Assert.True(tm.gameCompletionObj.activeSelf);
-        Assert.Equal("Winner: Red", tm.tmwinner.text);
-        Assert.Equal("Loser: Green", tm.tmlosser.text);
+        FinishRed();
         Assert.True(SoundManagerScript.winAudioSource.isPlaying);
         Assert.Equal(shown + 1, Admob.Instance().interstitialsShown);
     }
@@ -333,12 +336,6 @@ public class GameTests
     public void AMatchAgainstTheCpu_EndsWhenRedHasWon()
     {
         Start(1);
-        MarkWon(Red(1));
-        MarkWon(Red(2));
-        MarkWon(Red(3));
-        Play(Red(4), 6, 6, 6, 6, 6, 6, 6, 6, 6, 6, 2);
-        Assert.True(tm.gameCompletionObj.activeSelf);
-        Assert.Equal("Winner: Red", tm.tmwinner.text);
-        Assert.Equal("Loser: Green", tm.tmlosser.text);
+        FinishRed();
     }
 }
