@@ -129,8 +129,8 @@ public class GameScene
         root.gameObject.SetActive(true);
     }
 
-    // A colour starts at its start square, runs 51 ring squares, then turns inward along inward for
-    // its 6 home-column nodes. Its box and home area lie off the ring.
+    // A colour starts at its start square, runs 51 ring squares, then steps along inward through its
+    // 6 home-column nodes. Its box and home area lie off the ring.
     Color_Manager_Script MakeColour(string name, int start, Vector3 inward, Vector3 box, Vector3 home, GameObject pow, GameObject cam)
     {
         Color_Manager_Script cms = Add<Color_Manager_Script>(Make(name, Vector3.zero));
