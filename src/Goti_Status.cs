@@ -368,6 +368,7 @@ public class Goti_Status : MonoBehaviour
         gettingHit = false;
         transform.position = myStartPos;
         myWorldPosition = 200;
+        curIndexPos = -1;
         myState = typeOfState.close;
     }
 
@@ -543,6 +544,7 @@ public class Goti_Status : MonoBehaviour
 
 
                 //CHECK IF ANY ENEMY CAN BE CHASED
+                canChase = false;
                 foreach (Goti_Status gs in eai.enemyPieces)
                 {
                     int otherWP = gs.myWorldPosition;
@@ -570,7 +572,6 @@ public class Goti_Status : MonoBehaviour
                 if (worldPosToReach == finalBoardPos)
                 {
                     winning = true;
-                    break;
                 }
                 else
                 {

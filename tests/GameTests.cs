@@ -135,6 +135,7 @@ public class GameTests
         Engine.Run(0.6f);
         Assert.Equal(200, Red(1).myWorldPosition);
         Assert.Equal("box", Program.Where(Red(1)));
+        Assert.Equal(scene.red.myPath.Length, Red(1).restrictionOutput); // back at the path's start
         Assert.Equal(32, Green(1).myWorldPosition);
         Assert.Same(scene.green, tm.currentTurn);
         Assert.True(tm.diceRollButt.activeSelf);
