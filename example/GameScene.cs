@@ -32,11 +32,6 @@ public class GameScene
         return go;
     }
 
-    static T Add<T>(GameObject go) where T : Component, new()
-    {
-        return go.AddComponent<T>();
-    }
-
     public static GameScene Build(int players)
     {
         GameScene s = new GameScene();
@@ -50,50 +45,50 @@ public class GameScene
         root.gameObject.SetActive(false); // Awake waits until every field is wired, as a loaded scene's does
 
         GameObject cam = Make("Main Camera", new Vector3(6.5f, 6.5f, -10), null, "MainCamera");
-        Add<Camera>(cam);
+        cam.AddComponent<Camera>();
         GameObject sound = Make("Sound Manager", Vector3.zero);
-        SoundManagerScript sm = Add<SoundManagerScript>(sound);
-        sm.dice = Add<AudioSource>(sound);
-        sm.player = Add<AudioSource>(sound);
-        sm.win = Add<AudioSource>(sound);
-        sm.button = Add<AudioSource>(sound);
-        sm.safeHouse = Add<AudioSource>(sound);
-        Add<admobdemo>(Make("Admob", Vector3.zero));
-        Add<Game_Manager>(Make("Game Manager", Vector3.zero)).noOfPlayers = players;
+        SoundManagerScript sm = sound.AddComponent<SoundManagerScript>();
+        sm.dice = sound.AddComponent<AudioSource>();
+        sm.player = sound.AddComponent<AudioSource>();
+        sm.win = sound.AddComponent<AudioSource>();
+        sm.button = sound.AddComponent<AudioSource>();
+        sm.safeHouse = sound.AddComponent<AudioSource>();
+        Make("Admob", Vector3.zero).AddComponent<admobdemo>();
+        Make("Game Manager", Vector3.zero).AddComponent<Game_Manager>().noOfPlayers = players;
 
         for (int w = 1; w <= 52; w++)
         {
             GameObject sq = Make("Square " + w, SquarePos(w), null, "PathCube", 2);
-            Add<BoxCollider>(sq).size = new Vector3(0.9f, 0.9f, 0.9f);
-            Add<WorldPos>(sq).worldPos = w;
+            sq.AddComponent<BoxCollider>().size = new Vector3(0.9f, 0.9f, 0.9f);
+            sq.AddComponent<WorldPos>().worldPos = w;
             bool safe = safeSquares.Contains(w);
             GameObject block = Make(safe ? "Safe House" : "Block " + w, SquarePos(w), sq.transform, "blocks", 2);
-            Add<BoxCollider2D>(block).size = new Vector2(0.9f, 0.9f);
-            Add<ColliderObj>(block).TmpObj = new List<GameObject>();
+            block.AddComponent<BoxCollider2D>().size = new Vector2(0.9f, 0.9f);
+            block.AddComponent<ColliderObj>().TmpObj = new List<GameObject>();
             squares[w - 1] = sq.transform;
         }
 
         GameObject pow = new GameObject("Pow");
         pow.SetActive(false); // a prefab, out of play until Instantiate copies it
-        Add<Pow_Script>(pow).destroyTime = 1f;
+        pow.AddComponent<Pow_Script>().destroyTime = 1f;
 
-        tm = Add<Turn_Manager>(Make("Turn Manager", Vector3.zero));
+        tm = Make("Turn Manager", Vector3.zero).AddComponent<Turn_Manager>();
         red = MakeColour("Red", 1, new Vector3(1, 0, 0), new Vector3(-2.5f, -2.5f, 0), new Vector3(4.5f, 5.5f, 0), pow, cam);
         green = MakeColour("Green", 27, new Vector3(-1, 0, 0), new Vector3(15.5f, 15.5f, 0), new Vector3(8.5f, 7.5f, 0), pow, cam);
         green.CPU = true;
-        Enemy_AI ai = Add<Enemy_AI>(green.gameObject);
+        Enemy_AI ai = green.gameObject.AddComponent<Enemy_AI>();
         ai.tm = tm;
         ai.enemyPieces = red.meriGotiya.Select(p => p.GetComponent<Goti_Status>()).ToArray();
 
-        tm.rm = Add<Raycast_Manager>(Make("Raycast Manager", Vector3.zero));
+        tm.rm = Make("Raycast Manager", Vector3.zero).AddComponent<Raycast_Manager>();
         tm.rm.gameObject.SetActive(false);
         tm.diceRollButt = Make("Roll Button", Vector3.zero);
         tm.ludoObj = Make("Ludo", Vector3.zero);
         tm.PopUpExit = Make("Exit Popup", Vector3.zero);
         tm.PopUpExit.SetActive(false);
         tm.gameCompletionObj = Make("Game Completion", Vector3.zero);
-        tm.tmwinner = Add<Text>(Make("Winner", Vector3.zero, tm.gameCompletionObj.transform));
-        tm.tmlosser = Add<Text>(Make("Loser", Vector3.zero, tm.gameCompletionObj.transform));
+        tm.tmwinner = Make("Winner", Vector3.zero, tm.gameCompletionObj.transform).AddComponent<Text>();
+        tm.tmlosser = Make("Loser", Vector3.zero, tm.gameCompletionObj.transform).AddComponent<Text>();
         tm.gameCompletionObj.SetActive(false);
         tm.redFrame = Make("Red Frame", Vector3.zero);
         tm.greenFrame = Make("Green Frame", Vector3.zero);
@@ -106,9 +101,9 @@ public class GameScene
         tm.btnroll = Make("Roll Button Place", new Vector3(-3, 3, 0)).transform;
 
         GameObject d = Make("Dice", new Vector3(-3, 5, 0));
-        Add<BoxCollider>(d);
-        dice = Add<Dice_Script>(d);
-        dice.diceR = Add<Renderer>(d);
+        d.AddComponent<BoxCollider>();
+        dice = d.AddComponent<Dice_Script>();
+        dice.diceR = d.AddComponent<Renderer>();
         dice.diceArrow = Make("Dice Arrow", new Vector3(-3, 6, 0));
         dice.tm = tm;
         tm.dc = dice;
@@ -116,15 +111,15 @@ public class GameScene
         for (int i = 0; i < 4; i++)
         {
             GameObject blue = Make("Blue " + (i + 1), new Vector3(-3 + i % 2, 10 + i / 2, 0));
-            Add<BoxCollider2D>(blue).size = new Vector2(0.5f, 0.5f);
-            Add<Image>(blue);
-            Add<Canvas>(Make("img", blue.transform.position, blue.transform));
+            blue.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
+            blue.AddComponent<Image>();
+            Make("img", blue.transform.position, blue.transform).AddComponent<Canvas>();
             bluePieces[i] = blue;
         }
-        Add<BluePlayerI_Script>(bluePieces[0]);
-        Add<BluePlayerII_Script>(bluePieces[1]);
-        Add<BluePlayerIII_Script>(bluePieces[2]);
-        Add<BluePlayerIV_Script>(bluePieces[3]);
+        bluePieces[0].AddComponent<BluePlayerI_Script>();
+        bluePieces[1].AddComponent<BluePlayerII_Script>();
+        bluePieces[2].AddComponent<BluePlayerIII_Script>();
+        bluePieces[3].AddComponent<BluePlayerIV_Script>();
 
         root.gameObject.SetActive(true);
     }
@@ -133,7 +128,7 @@ public class GameScene
     // 6 home-column nodes. Its box and home area lie off the ring.
     Color_Manager_Script MakeColour(string name, int start, Vector3 inward, Vector3 box, Vector3 home, GameObject pow, GameObject cam)
     {
-        Color_Manager_Script cms = Add<Color_Manager_Script>(Make(name, Vector3.zero));
+        Color_Manager_Script cms = Make(name, Vector3.zero).AddComponent<Color_Manager_Script>();
         cms.myName = name;
         cms.amIPlayin = true;
         cms.tm = tm;
@@ -147,24 +142,24 @@ public class GameScene
         cms.myPath = path.ToArray();
 
         GameObject area = Make(name + " Home", home, null, "Untagged", 2);
-        Add<BoxCollider>(area).size = new Vector3(2.5f, 2.5f, 1);
-        Add<homescript>(area);
+        area.AddComponent<BoxCollider>().size = new Vector3(2.5f, 2.5f, 1);
+        area.AddComponent<homescript>();
         cms.meriGotiya = new GameObject[4];
         for (int i = 0; i < 4; i++)
         {
             Vector3 offset = new Vector3(i % 2 - 0.5f, i / 2 - 0.5f, 0);
             GameObject p = Make(name + " " + (i + 1), box + offset, null, "Goti");
-            Goti_Status gs = Add<Goti_Status>(p);
+            Goti_Status gs = p.AddComponent<Goti_Status>();
             gs.myManger = cms;
             gs.hieght = 0;
             gs.powObj = pow;
             gs.myWinPos = Make("Win Spot", home + offset, area.transform).transform;
-            Add<BoxCollider>(p).size = new Vector3(0.5f, 0.5f, 0.5f);
-            Add<BoxCollider2D>(p).size = new Vector2(0.5f, 0.5f);
-            Add<Image>(p);
+            p.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
+            p.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
+            p.AddComponent<Image>();
             Make("model", p.transform.position, p.transform);
-            Add<SpriteRenderer>(Make("sprite", p.transform.position, p.transform));
-            Add<Canvas>(Make("img", p.transform.position, p.transform));
+            Make("sprite", p.transform.position, p.transform).AddComponent<SpriteRenderer>();
+            Make("img", p.transform.position, p.transform).AddComponent<Canvas>();
             cms.meriGotiya[i] = p;
         }
         return cms;

@@ -60,7 +60,6 @@ namespace UnityEngine
         public GameObject(string name)
         {
             this.name = name;
-            Engine.objects.Add(this);
             transform = Attach(new Transform());
         }
 
@@ -135,7 +134,6 @@ namespace UnityEngine
     public class Transform : Component
     {
         internal List<Transform> children = new List<Transform>();
-        internal Vector3 lookDirection;
         public Transform parent { get; private set; }
         public Vector3 localPosition, localEulerAngles;
 
@@ -147,7 +145,7 @@ namespace UnityEngine
 
         public void Rotate(float x, float y, float z) { localEulerAngles += new Vector3(x, y, z); }
 
-        public void LookAt(Transform target) { lookDirection = target.position - position; }
+        public void LookAt(Transform target) { } // nothing is drawn, so facing changes nothing
 
         public Transform GetChild(int index) { return children[index]; }
 
@@ -352,7 +350,6 @@ namespace UnityEngine
     {
         public static Action<object> sceneLoader;
         public static bool quit;
-        internal static List<GameObject> objects = new List<GameObject>();
         internal static List<Component> components = new List<Component>();
         internal static List<(MonoBehaviour owner, string method, float at)> invokes = new List<(MonoBehaviour, string, float)>();
         internal static List<(IEnumerator routine, float at)> routines = new List<(IEnumerator, float)>();
@@ -472,7 +469,6 @@ namespace UnityEngine
                     Remove(child.gameObject);
                 go.components.ForEach(c => c.destroyed = true);
                 components.RemoveAll(go.components.Contains);
-                objects.Remove(go);
             }
             else if (obj is Component c)
             {
@@ -487,7 +483,6 @@ namespace UnityEngine
         public static void Clear()
         {
             sceneToLoad = null;
-            objects.Clear();
             components.Clear();
             invokes.Clear();
             routines.Clear();
