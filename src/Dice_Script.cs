@@ -64,16 +64,16 @@ public class Dice_Script : MonoBehaviour
             isround=true;
             // The int overload excludes its upper bound, so this gives 0 or 1, mapped to a spin
             // direction of -1 or +1.
-            float randomPositionOrNegative = Random.Range(0, 2);
-            if (randomPositionOrNegative == 0)
+            float randomPositiveOrNegative = Random.Range(0, 2);
+            if (randomPositiveOrNegative == 0)
             {
-                randomPositionOrNegative = -1;
+                randomPositiveOrNegative = -1;
             }
-            else if (randomPositionOrNegative == 1)
+            else if (randomPositiveOrNegative == 1)
             {
-                randomPositionOrNegative = 1;
+                randomPositiveOrNegative = 1;
             }
-            thisTransform.Rotate(1 * diceRollSpeed * randomPositionOrNegative, 1 * diceRollSpeed * randomPositionOrNegative, 1 * diceRollSpeed * randomPositionOrNegative);
+            thisTransform.Rotate(1 * diceRollSpeed * randomPositiveOrNegative, 1 * diceRollSpeed * randomPositiveOrNegative, 1 * diceRollSpeed * randomPositiveOrNegative);
 
             DisableArrow();
         }
