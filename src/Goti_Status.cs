@@ -239,9 +239,9 @@ public class Goti_Status : MonoBehaviour
             {
                 // The destination index must lie inside myPath. Only open pieces reach here, and
                 // open requires diceInput <= restrictionOutput.
-                int dummyCount = curIndexPos + myManger.diceInput;
+                int destinationIndex = curIndexPos + myManger.diceInput;
 
-                finalPos = myManger.myPath[dummyCount].position;
+                finalPos = myManger.myPath[destinationIndex].position;
                 for (int i = 0; i < myManger.diceInput; i++)
                 {
                     curIndexPos++;
@@ -262,11 +262,6 @@ public class Goti_Status : MonoBehaviour
 
         if (Time.timeScale == 1)
         {
-            if (attacking)
-            {
-                Vector3 relativePos = new Vector3(initCPos.x + attackOffX, initCPos.y, initCPos.z + attackOffZ);
-            }
-
             pathToFollow.Clear();
             listCounter = 0;
 
@@ -403,7 +398,6 @@ public class Goti_Status : MonoBehaviour
 
                             myManger.EnableMainCamera(false);
 
-                            Vector3 relativePos = new Vector3(initCPos.x + attackOffX, initCPos.y, initCPos.z + attackOffZ);
                             attacking = true;
                             StartCoroutine(otherGotiStatus.CutGoti(1f));
                             // The 1 s delay matches the delay passed to CutGoti.
