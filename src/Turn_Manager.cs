@@ -50,7 +50,7 @@ public class Turn_Manager : MonoBehaviour
                     isCPUGame = false;
                 }
                 
-                diceRollButt.gameObject.SetActive(true);
+                diceRollButt.SetActive(true);
                 // Only colours with amIPlayin join, in FindObjectsOfType order. The first one
                 // found starts, and an empty list throws here.
                 Color_Manager_Script[] cmsCol = FindObjectsOfType<Color_Manager_Script>();
@@ -145,25 +145,25 @@ public class Turn_Manager : MonoBehaviour
                     Goti_Status gotiStatus = obj.GetComponent<Goti_Status>();
                     if (gotiStatus.myState == Goti_Status.typeOfState.won)
                     {
-                        obj.transform.GetChild(1).transform.gameObject.SetActive(false);
+                        obj.transform.GetChild(1).gameObject.SetActive(false);
                     }
                 }
-                 dc.transform.position = new Vector3(redpos.position.x, redpos.position.y, redpos.position.z);
+                 dc.transform.position = redpos.position;
                 dc.GetComponent<BoxCollider>().enabled=true;
                 dc.EnableArrow();
                     // The current side's images go to z -1 and the other side's to -0.12.
                     for (int i1 = 0; i1 < 4; i1++) {
-                        _instance.greenimg[i1].transform.position = new Vector3(_instance.greenimg[i1].transform.position.x, _instance.greenimg[i1].transform.position.y,-0.12f);
+                        _instance.greenimg[i1].position = new Vector3(_instance.greenimg[i1].position.x, _instance.greenimg[i1].position.y,-0.12f);
                     }
                     for (int i1 = 0; i1 < 4; i1++) {
-                        _instance.Redimg[i1].transform.position = new Vector3(_instance.Redimg[i1].transform.position.x, _instance.Redimg[i1].transform.position.y, -1f);
+                        _instance.Redimg[i1].position = new Vector3(_instance.Redimg[i1].position.x, _instance.Redimg[i1].position.y, -1f);
                     }
             }
             else if (currentTurn.myName == "Green")
             {
                 greenFrame.SetActive(true);
                 redFrame.SetActive(false);
-                dc.transform.position = new Vector3(greenpos.position.x, greenpos.position.y, greenpos.position.z);
+                dc.transform.position = greenpos.position;
                 for (int i1 = 0; i1 < 4; i1++)
                 {
                     greenColor[i1].SetActive(true);
@@ -174,14 +174,14 @@ public class Turn_Manager : MonoBehaviour
                     Goti_Status gotiStatus = obj.GetComponent<Goti_Status>();
                     if (gotiStatus.myState == Goti_Status.typeOfState.won)
                     {
-                        obj.transform.GetChild(1).transform.gameObject.SetActive(false);
+                        obj.transform.GetChild(1).gameObject.SetActive(false);
                     }
                 }
-                    for (int i2 = 0; i2 < 4; i2++) {
-                        _instance.greenimg[i2].transform.position = new Vector3(_instance.greenimg[i2].transform.position.x, _instance.greenimg[i2].transform.position.y ,- 1f);
+                    for (int i1 = 0; i1 < 4; i1++) {
+                        _instance.greenimg[i1].position = new Vector3(_instance.greenimg[i1].position.x, _instance.greenimg[i1].position.y ,- 1f);
                     }
-                    for (int i4 = 0; i4 < 4; i4++) {
-                        _instance.Redimg[i4].transform.position = new Vector3(_instance.Redimg[i4].transform.position.x, _instance.Redimg[i4].transform.position.y, -0.12f);
+                    for (int i1 = 0; i1 < 4; i1++) {
+                        _instance.Redimg[i1].position = new Vector3(_instance.Redimg[i1].position.x, _instance.Redimg[i1].position.y, -0.12f);
                     }
                      // On Green's turn the die collider and arrow are off, so clicking the die
                      // only rolls on Red's turn.
