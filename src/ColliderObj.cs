@@ -49,7 +49,7 @@ public class ColliderObj : MonoBehaviour
             {
                 // Substring match: any object whose name contains "Red" counts as the current
                 // player's piece.
-                if (item.gameObject.name.Contains("Red"))
+                if (item.name.Contains("Red"))
                 {
                     // Sorting order 6 against 4 for others draws the current player's piece on top
                     // on a shared square.
@@ -69,7 +69,7 @@ public class ColliderObj : MonoBehaviour
         {
             foreach (GameObject item in TmpObj)
             {
-                if (item.gameObject.name.Contains("Green"))
+                if (item.name.Contains("Green"))
                 {
                     item.transform.Find("img").GetComponent<Canvas>().sortingOrder = 6;
                     item.transform.GetComponent<Image>().enabled = true;
@@ -86,7 +86,7 @@ public class ColliderObj : MonoBehaviour
         {
             foreach (GameObject item in TmpObj)
             {
-                if (item.gameObject.name.Contains("Blue"))
+                if (item.name.Contains("Blue"))
                 {
                     item.transform.Find("img").GetComponent<Canvas>().sortingOrder = 6;
                     item.transform.GetComponent<Image>().enabled = true;
@@ -103,7 +103,7 @@ public class ColliderObj : MonoBehaviour
         {
             foreach (GameObject item in TmpObj)
             {
-                if (item.gameObject.name.Contains("Yellow"))
+                if (item.name.Contains("Yellow"))
                 {
                     item.transform.Find("img").GetComponent<Canvas>().sortingOrder = 6;
                     item.transform.GetComponent<Image>().enabled = true;

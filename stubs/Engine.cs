@@ -63,7 +63,6 @@ namespace UnityEngine
             transform = Attach(new Transform());
         }
 
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return active; } }
 
         internal bool activeInHierarchy
