@@ -297,7 +297,7 @@ public class GameTests
         Assert.True(SoundManagerScript.safeHouseAudioSource.isPlaying);
     }
 
-    // The rules that the jobs rest on.
+    // The rules that play rests on.
 
     [Fact]
     public void WorldPositionsWrapAt52_SoAMoveFrom51By6CapturesOn5()
