@@ -35,8 +35,8 @@ public class Enemy_AI : MonoBehaviour
             gs.FlagLogics();
         }
 
-        // Best first: winning, capturing, becoming safe, leaving the box, chasing, staying out of reach.
-        // FlagLogics fills the flags of open pieces only, so the others' flags may be old.
+        // Best first: winning, capturing, becoming safe, leaving the box, chasing, staying out of
+        // reach. FlagLogics fills the flags of open pieces only, so the others' flags may be old.
         Goti_Status pick = playables.Find(gs => gs.myState == Goti_Status.typeOfState.open && gs.winning)
             ?? playables.Find(gs => gs.myState == Goti_Status.typeOfState.open && gs.canCutSomeOne)
             ?? playables.Find(gs => gs.myState == Goti_Status.typeOfState.open && gs.becomingSafe)

@@ -258,8 +258,8 @@ namespace UnityEngine
 
     public struct Ray
     {
-        public Vector3 origin, direction;
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
+        public Vector3 origin;
+        public Ray(Vector3 origin) { this.origin = origin; }
     }
 
     public struct RaycastHit
@@ -294,7 +294,7 @@ namespace UnityEngine
         // Looks straight down the z axis: one screen unit is one world unit.
         public Ray ScreenPointToRay(Vector3 pos)
         {
-            return new Ray(new Vector3(pos.x, pos.y, transform.position.z), new Vector3(0, 0, 1));
+            return new Ray(new Vector3(pos.x, pos.y, transform.position.z));
         }
     }
 
